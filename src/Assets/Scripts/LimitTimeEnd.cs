@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LimitTimeEnd : MonoBehaviour {
+
+    public void GoMain() {
+        SceneManager.LoadScene("Main");
+    }
+}
