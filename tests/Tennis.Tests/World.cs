@@ -19,4 +19,28 @@ public abstract class World : IDisposable
     }
 
     public void Dispose() => Assert.Equal(0, Debug.exceptions);
+
+    // The lobby ("Main") as the boot leaves it, after its first frames.
+    protected static GameEngine Title()
+    {
+        Engine.Load("Main");
+        Engine.Frames(2);
+        return GameEngine.instance;
+    }
+
+    // A match of the stage with the racket, entered from the lobby as a player would.
+    protected static void Match(int stage, int equipment = 0)
+    {
+        PlayerPrefs.SetInt("Equipment", equipment);
+        Title().OnClickStage(stage);
+        GameEngine.instance.IntoGame();
+        Engine.Frames(1);
+    }
+
+    // Runs frames through the intros and the ready wait until the ball is served.
+    protected static void UntilServe()
+    {
+        for (int i = 0; i < 1000 && !Ball.isReStart; i++) Engine.Frames(1);
+        Assert.True(Ball.isReStart);
+    }
 }
