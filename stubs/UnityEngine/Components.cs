@@ -60,7 +60,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute, isPlaying;
-        public float volume = 1f;
         public readonly List<AudioClip> played = new List<AudioClip>();
         public void Play() { isPlaying = true; played.Add(clip); }
         public void Stop() => isPlaying = false;

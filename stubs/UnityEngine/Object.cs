@@ -20,7 +20,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone((GameObject)(Object)original, null, Quaternion.identity);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)(Object)Engine.Clone((GameObject)(Object)original, position, rotation);
         public static void Destroy(Object obj, float t = 0f) => Engine.Destroy(obj, t);
-        public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).kept = true;
     }
 #pragma warning restore 660, 661
 
