@@ -14,7 +14,6 @@ public abstract class World : IDisposable
         Scenes.Register();
         CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
         StageMgr.stageNum = 0;
-        Ball.isReStart = false;
         IAPMgr.storeController = null;
     }
 

@@ -39,6 +39,8 @@ public class Ball : MonoBehaviour
         enemyCtrl = GameObject.Find("Enemy").GetComponent<EnemyCtrl>();
         stageMgr = GameObject.Find("StageMgr").GetComponent<StageMgr>();
 
+        // 새 공은 아직 서브 전
+        isReStart = false;
         currSpeed = initSpeed;
 
         itemEffect = GetComponent<ItemEffect>();
