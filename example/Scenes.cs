@@ -44,6 +44,7 @@ public static class Scenes
     {
         GameObject g = new GameObject(name);
         g.transform.SetParent(parent?.transform);
+        g.transform.localPosition = Vector3.zero;
         g.SetActive(active);
         return g;
     }
@@ -120,7 +121,7 @@ public static class Scenes
         for (int i = 1; i <= 10; i++)
         {
             GameObject s = Make("Stage" + i, stage);
-            foreach (string n in new[] { "Img_Stay", "Img_Arrow", "Image", "Tombstone" }) Make(n, s);
+            foreach (string n in new[] { "Img_Stay", "Img_Arrow", "Image", "Tombstone" }) Make(n, s, false);
         }
         Make("Main Camera", ge.gameObject).Add<AudioSource>();
     }
@@ -203,7 +204,7 @@ public static class Scenes
 
         GameObject enemy = Make("Enemy");
         enemy.transform.position = new Vector3(0, 25, 0);
-        enemy.Add<Rigidbody2D>();
+        enemy.Add<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezePositionY;
         EnemyCtrl ec = enemy.Add<EnemyCtrl>();
         ec.txtEnemyHp = Make("Txt_EnemyHp").Add<Text>();
         ec.bloodEnemy = Blood("BloodEnemy");

@@ -4,10 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    // Each fixed step moves the body by its velocity.
+    public enum RigidbodyConstraints2D { None, FreezePositionY }
+
+    // Each fixed step moves the body by its velocity, but not along a frozen axis.
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
+        public RigidbodyConstraints2D constraints;
         public Vector2 position
         {
             get => transform.position;

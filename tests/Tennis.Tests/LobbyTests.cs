@@ -177,7 +177,11 @@ public class LobbyTests : World
         GameEngine ge = Title();
         for (int i = 1; i <= 10; i++)
         {
-            if (i > cleared + 1) continue;
+            if (i > cleared + 1)
+            {
+                Assert.DoesNotContain(new[] { "Img_Stay", "Img_Arrow", "Image", "Tombstone" }, n => On("Stage" + i + "/" + n));
+                continue;
+            }
             Assert.Equal(i <= cleared, On("Stage" + i + "/Tombstone"));
             Assert.Equal(i > cleared, On("Stage" + i + "/Img_Stay"));
         }

@@ -51,6 +51,8 @@ public class MatchTests : World
         Engine.Frames(1);
         Assert.Equal(toBall.x * 30f, Ec.GetComponent<Rigidbody2D>().velocity.x, 1);
         Animator enemyAtk = Go("EnemyHitArea").GetComponent<Animator>(), playerAtk = Go("PlayerHitArea").GetComponent<Animator>();
+        Assert.Equal(-25f, playerAtk.transform.position.y);
+        Assert.Equal(Ec.transform.position.y, enemyAtk.transform.position.y);
         Hit("EnemyHitArea");
         Assert.True(B.rb.velocity.y < 0);
         Assert.Single(enemyAtk.triggers, t => t.StartsWith("attack"));
@@ -268,6 +270,7 @@ public class MatchTests : World
         Vector2 toNearest = (new Vector2(8, 5) - enemy.position).normalized * 30f;
         Engine.Frames(1);
         Assert.Equal(toNearest.x, enemy.velocity.x, 2);
+        Assert.Equal(25f, enemy.position.y);
         enemy.position = new Vector2(30, 25);
         Engine.Frames(1);
         Assert.InRange(enemy.position.x, 16f, 17f);
