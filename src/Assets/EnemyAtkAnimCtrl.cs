@@ -18,7 +18,7 @@ public class EnemyAtkAnimCtrl : MonoBehaviour
         if (enemyBGM.Length == 2)
         {
             // 파일이 2개 일 경우 랜덤으로 출력
-            SoundMgr.instance.SwapBGM(enemyBGM[Mathf.FloorToInt(Random.Range(0f, enemyBGM.Length))]);
+            SoundMgr.instance.SwapBGM(enemyBGM[Random.Range(0, enemyBGM.Length)]);
         }
         else if (enemyBGM.Length == 1)
         {

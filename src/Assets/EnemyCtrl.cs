@@ -30,7 +30,7 @@ public class EnemyCtrl : MonoBehaviour
     public void StartPoison(int dmg, float tickTime, int tickNum)
     {
         poisonState = true;
-        StartCoroutine(Poison(dmg, tickTime, tickNum));
+        poisonCor = StartCoroutine(Poison(dmg, tickTime, tickNum));
         SoundMgr.instance.PlaySFX(1f, poisonSound);
     }
 
@@ -50,13 +50,15 @@ public class EnemyCtrl : MonoBehaviour
             // 적 HP 감소    
             enemyCurrHp -= (float)dmg;
             tickNum--;
-            poisonState = false;
         }
+        yield return null;
+        poisonState = false;
     }
     #region 독 처리
     [SerializeField] private GameObject poisonParticle;  // 독, 사신 결계 파티클
     [SerializeField] private AudioClip poisonSound;     // 독 SFX
     [SerializeField] public bool poisonState = false;    // 독 파티클, 사운드 중복 방지용
+    Coroutine poisonCor;                                 // 실행 중인 독 코루틴
     #endregion
     void Start()
     {
@@ -195,7 +197,7 @@ public class EnemyCtrl : MonoBehaviour
         if (dispHp <= 0 && isDeath == false)    // 에너미의 HP가 다 떨어졌을 때
         {   
             // 독구름이 남아있으면?
-            StopCoroutine("Poison");
+            if (poisonCor != null) StopCoroutine(poisonCor);
 
             // 하나의 점수만 얻을 수 있도록 HP 초기화
             dispHp = 0;

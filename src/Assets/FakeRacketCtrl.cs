@@ -8,6 +8,8 @@ public class FakeRacketCtrl : MonoBehaviour
     public bool isCloneOn = false;      // RacketCtrl에 의해 호출됨
     public bool isShukuchiOn = false;   // RacketCtrl에 의해 호출됨
     [SerializeField] private Transform hitArea;          // 아이템 사용 시 판정 이벤트 원 늘리기
+    Coroutine cloneCor;                 // 실행 중인 클론 코루틴
+    Coroutine shukuchiCor;              // 실행 중인 축지 코루틴
 
     void OnEnable()
     {
@@ -33,16 +35,14 @@ public class FakeRacketCtrl : MonoBehaviour
         else
         {
             // 이펙트 사용 시 해당 코루틴 10초 동안 활성화
-            if (isCloneOn == true)
+            if (isCloneOn == true && cloneCor == null)
             {
-                StopCoroutine(Clone());
-                StartCoroutine(Clone());
+                cloneCor = StartCoroutine(Clone());
             }
 
-            if (isShukuchiOn == true)
+            if (isShukuchiOn == true && shukuchiCor == null)
             {
-                StopCoroutine(Shukuchi());
-                StartCoroutine(Shukuchi());
+                shukuchiCor = StartCoroutine(Shukuchi());
             }
         }
     }
@@ -58,6 +58,7 @@ public class FakeRacketCtrl : MonoBehaviour
         tr.GetChild(1).gameObject.SetActive(false);
         hitArea.localScale = new Vector3(1.0f, 1.0f, 1.0f);
 
+        cloneCor = null;
         isCloneOn = false;
     }
     
@@ -68,6 +69,7 @@ public class FakeRacketCtrl : MonoBehaviour
         yield return new WaitForSeconds(10.0f);
         tr.GetChild(2).gameObject.SetActive(false);
 
+        shukuchiCor = null;
         isShukuchiOn = false;
     }
 }

@@ -137,9 +137,7 @@ namespace UnityEngine
         internal bool awoken, live, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.Run(this, routine);
-        public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Engine.routines) if (c.routine == routine) c.done = true; }
-        // Unity stops by name only the coroutines started by name, and none are.
-        public void StopCoroutine(string methodName) { }
+        public void StopCoroutine(Coroutine routine) => routine.done = true;
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Engine.now + time));
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
         public static void print(object message) => Debug.Log(message);

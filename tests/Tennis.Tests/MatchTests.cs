@@ -59,6 +59,7 @@ public class MatchTests : World
         Hit("PlayerHitArea");
         Assert.True(B.rb.velocity.y > 0);
         Assert.Single(playerAtk.triggers, t => t.StartsWith("attack"));
+        Assert.Equal(1.4f, playerAtk.speed, 3);
         Assert.Equal(2, Sfx("swingSound"));
         Assert.Equal(2, Sfx("reflectSound"));
         float vx = B.rb.velocity.x;
@@ -331,6 +332,11 @@ public class MatchTests : World
         Engine.Frames(300);
         Assert.Equal(17f, Ec.enemyCurrHp);
         Assert.Equal(20f, Pc.playerCurrHp);
+        Use("ItemPoison");
+        Hit("WallPlayer");
+        Engine.Frames(152);
+        Assert.Equal(18f, Pc.playerCurrHp);
+        Assert.Equal("blood/poison", Go("BloodPlayer").GetComponent<SpriteRenderer>().sprite.name);
     }
 
     [Fact]
@@ -388,7 +394,9 @@ public class MatchTests : World
         for (int i = 0; i < 3; i++) Engine.Contact(first, Go("WallLeft"));
         Assert.False(first.activeSelf || second.activeSelf);
         Assert.Equal(3, Sfx("reflectToWallSound"));
-        Engine.Frames(5);
+        Engine.Frames(145);
+        Assert.False(first.activeSelf);
+        Engine.Frames(10);
         Assert.True(first.activeSelf && first.transform.GetChild(0).gameObject.activeSelf);
         Assert.Equal(2, first.GetComponent<BallFake>().count);
     }
@@ -438,6 +446,21 @@ public class MatchTests : World
         Engine.Frames(3);
         Assert.False(clones.gameObject.activeSelf || shukuchi.gameObject.activeSelf);
         Assert.Equal(1f, Go("PlayerHitArea").transform.localScale.x);
+    }
+
+    [Fact]
+    public void ACloneTakenAgainWhileShukuchiHoldsTheFakeRacketsLastsItsTenSeconds()
+    {
+        Match(0);
+        UntilServe();
+        Hit("PlayerHitArea");
+        Use("ItemClone");
+        Engine.Frames(250);
+        Use("ItemShukuchi");
+        Engine.Frames(300);
+        Use("ItemClone");
+        Engine.Frames(100);
+        Assert.Equal(new[] { 0, 1, 2 }, Shown(Pc.transform.GetChild(0).GetChild(3)));
     }
 
     [Fact]

@@ -241,6 +241,7 @@ public class InGameUICtrl : MonoBehaviour
         pnlDefeated.SetActive(false);
         pnlVictory.SetActive(false);
         pnlPuase.SetActive(true);
+        popupState = PopupState.pause;
     }
 
     public void OffPuase()
@@ -250,6 +251,7 @@ public class InGameUICtrl : MonoBehaviour
         pnlDefeated.SetActive(false);
         pnlVictory.SetActive(false);
         pnlPuase.SetActive(false);
+        popupState = PopupState.none;
     }
 
     public bool adsState = false;

@@ -21,7 +21,7 @@ public class FakeBallDisable : MonoBehaviour {
     public void ScheduleDestroyFakeBall()
     {
         transform.GetChild(0).gameObject.SetActive(false);
-        DisableFakeBall();
+        Invoke("DisableFakeBall", destroyDelay);
     }
 
     private void DisableFakeBall()

@@ -317,7 +317,7 @@ public class ItemEffect : MonoBehaviour {
             SoundMgr.instance.PlaySFX(1, smokeSound);
             ShotFakeBall(new Vector2(fakeBallPosX, fakeBallPosY), fakeBallVelocity, 1);
 
-            yield return new WaitForSeconds(Random.Range(1, 2));
+            yield return new WaitForSeconds(Random.Range(1f, 2f));
         }
         Instantiate(smokeParticle2, tr.position, Quaternion.identity);
         yield return new WaitForSeconds(0.2f);
@@ -466,7 +466,7 @@ public class ItemEffect : MonoBehaviour {
 
         if (!isPlayerAttack) {
             for (int i = 3; i > 0; i--) {
-                Vector2 barrierPosition = new Vector3(-16 + i * 8, 25f, -2.2f);
+                Vector3 barrierPosition = new Vector3(-16 + i * 8, 25f, -2.2f);
                 Instantiate(barrierParticle, barrierPosition, Quaternion.identity);
                 barrierObj = (GameObject)Instantiate(barrier, barrierPosition, barrierRotation);
                 barrierObj.tag = "ENEMYBARRIER";
@@ -474,7 +474,7 @@ public class ItemEffect : MonoBehaviour {
             }
         } else if (isPlayerAttack) {
             for (int i = 3; i > 0; i--) {
-                Vector2 barrierPosition = new Vector3(16 - i * 8, -25f, -2.2f);
+                Vector3 barrierPosition = new Vector3(16 - i * 8, -25f, -2.2f);
                 Instantiate(barrierParticle, barrierPosition, Quaternion.identity);
                 barrierObj = (GameObject)Instantiate(barrier, barrierPosition, barrierRotation);
                 barrierObj.tag = "PLAYERBARRIER";

@@ -34,6 +34,5 @@ public class PlayerAtkAnimCtrl : MonoBehaviour {
             anim.SetTrigger("attackR");
         }
         SoundMgr.instance.PlaySFX(1, swingSound);
-        anim.speed = 1;
     }
 }

@@ -35,8 +35,9 @@ public class PlayerCtrl : MonoBehaviour
             // 플레이어 HP 감소
             playerCurrHp -= (float)dmg;
             tickNum--;
-            poisonState = false;
         }
+        yield return null;
+        poisonState = false;
     }
     #region 독 처리
     [SerializeField] private GameObject poisonParticle;  // 독 파티클

@@ -272,8 +272,6 @@ public class GameEngine : MonoBehaviour
             OnVibrationToggle(value);
         });
 
-        isRun = true;
-
         if (PlayerPrefs.GetInt("bgm") == 1)
         {
             bgmSound = false;
@@ -312,6 +310,8 @@ public class GameEngine : MonoBehaviour
             setting.FindChild("Background_sou").FindChild("Btn_VibrationOnOff").GetComponent<Toggle>().isOn = true;
             SoundMgr.instance.isVibrationOn = true;
         }
+
+        isRun = true;
 
         Time.timeScale = 1;
 
