@@ -44,11 +44,11 @@ public class EnemyCtrl : MonoBehaviour
             yield return new WaitForSeconds(tickTime);   
 
             // 독 파티클 출력 
-            GameObject poisnptcl = (GameObject)Instantiate(poisonParticle, tr.position, Quaternion.identity);
+            GameObject poisnptcl = Instantiate(poisonParticle, tr.position, Quaternion.identity);
             poisnptcl.transform.parent = tr;
 
             // 적 HP 감소    
-            enemyCurrHp -= (float)dmg;
+            enemyCurrHp -= dmg;
             tickNum--;
         }
         yield return null;
@@ -188,7 +188,7 @@ public class EnemyCtrl : MonoBehaviour
         enemyLastHp = currHp;
 
         // 현재 자료형을 텍스트에 표시     
-        float dispHp = (float)Mathf.Ceil(currHp);   // 소숫점 잘 표시 안되서..! 격한 반올림을 해보겠다  
+        float dispHp = Mathf.Ceil(currHp);   // 소숫점 잘 표시 안되서..! 격한 반올림을 해보겠다  
 
         // HP 텍스트 표시
         txtEnemyHp.text = string.Format("{0:00}", dispHp);

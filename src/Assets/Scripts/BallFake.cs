@@ -299,9 +299,7 @@ public class BallFake : MonoBehaviour
 
         transform.DetachChildren();
 
-        FakeBallDisable destroyC = childFakeBallModel.GetComponent<FakeBallDisable>();
-
-        destroyC.ScheduleDestroyFakeBall();
+        childFakeBallModel.GetComponent<FakeBallDisable>().ScheduleDestroyFakeBall();
 
         this.gameObject.name = this.gameObject.name.Replace("READY", "NOTREADY");
         gameObject.SetActive(false);

@@ -70,9 +70,9 @@ public class GameEngine : MonoBehaviour
     [SerializeField] private Button storyPlayStartBtn;
     [SerializeField] private Button challengePlayStartBtn;
 
-    private float timeSaved = 3.4028234663852886E+38f;
-    private float timeSaved2 = 3.4028234663852886E+38f;
-    private float timeSaved3 = 3.4028234663852886E+38f;
+    private float timeSaved = float.MaxValue;
+    private float timeSaved2 = float.MaxValue;
+    private float timeSaved3 = float.MaxValue;
     private float tellme;
     private float why;
 
@@ -257,8 +257,6 @@ public class GameEngine : MonoBehaviour
 
         StartCoroutine(StoreButtonInitialize());
 
-        int x = PlayerPrefs.GetInt("bgm");
-        int y = PlayerPrefs.GetInt("sfx");
         bgmTog.onValueChanged.AddListener(delegate (bool value)
         {
             OnBGMToggle(value);

@@ -199,7 +199,7 @@ public class ItemEffect : MonoBehaviour {
 
     IEnumerator Ignite() {
         Instantiate(getIgniteParticle, tr.position, Quaternion.identity);
-        GameObject igniteEffect = (GameObject)Instantiate(igniteParticle, tr.position, Quaternion.identity);
+        GameObject igniteEffect = Instantiate(igniteParticle, tr.position, Quaternion.identity);
         igniteEffect.transform.SetParent(tr);
 
         rb.velocity = rb.velocity.normalized * 80f;
@@ -217,7 +217,7 @@ public class ItemEffect : MonoBehaviour {
         }
     }
     IEnumerator Poison(int count) {
-        GameObject poisonEffect = (GameObject)Instantiate(poisonParticle, tr.position, Quaternion.identity);
+        GameObject poisonEffect = Instantiate(poisonParticle, tr.position, Quaternion.identity);
         poisonEffect.transform.SetParent(tr);
         rb.velocity = rb.velocity.normalized * 80f;
         poisonCount = count;
@@ -348,9 +348,9 @@ public class ItemEffect : MonoBehaviour {
         int firstTarget = Random.Range(0, 2);
         if (firstTarget == 1) {
             currkProportionalConst = 0.9f;
-            DistortionTarget = (GameObject)Instantiate(target, new Vector3(20.5f, Random.Range(-10f, 10f), 0f), tr.rotation);
+            DistortionTarget = Instantiate(target, new Vector3(20.5f, Random.Range(-10f, 10f), 0f), tr.rotation);
         } else if (firstTarget == 0) {
-            DistortionTarget = (GameObject)Instantiate(target, new Vector3(-20.5f, Random.Range(-10f, 10f), 0f), tr.rotation);
+            DistortionTarget = Instantiate(target, new Vector3(-20.5f, Random.Range(-10f, 10f), 0f), tr.rotation);
         }
 
 
@@ -364,7 +364,7 @@ public class ItemEffect : MonoBehaviour {
             } else {
                 yield return new WaitForSeconds(0.1f);
                 currkProportionalConst = initKProportionalConst;
-                DistortionTarget = (GameObject)Instantiate(target, new Vector3(Random.Range(-17f, 17f), targetPos, 0f), tr.rotation);
+                DistortionTarget = Instantiate(target, new Vector3(Random.Range(-17f, 17f), targetPos, 0f), tr.rotation);
                 remaintarget--;
             }
             currkProportionalConst = currkProportionalConst + 0.0027f;
@@ -381,7 +381,6 @@ public class ItemEffect : MonoBehaviour {
         rb.velocity = rb.velocity.normalized * 80f;
         float minx = 0;
         float maxx = 0;
-        float temp = 180;
 
 
         if (isPlayerAttack) {
@@ -400,7 +399,7 @@ public class ItemEffect : MonoBehaviour {
         Vector2 fakeBallVelocity = new Vector2(cosX, sinY).normalized * 80;
         ShotFakeBall(tr.position, fakeBallVelocity, 2);
 
-        degrees = temp - degrees;
+        degrees = 180 - degrees;
         radians = Mathf.Deg2Rad * degrees;
         cosX = Mathf.Cos(radians);
         sinY = Mathf.Sin(radians);
@@ -468,7 +467,7 @@ public class ItemEffect : MonoBehaviour {
             for (int i = 3; i > 0; i--) {
                 Vector3 barrierPosition = new Vector3(-16 + i * 8, 25f, -2.2f);
                 Instantiate(barrierParticle, barrierPosition, Quaternion.identity);
-                barrierObj = (GameObject)Instantiate(barrier, barrierPosition, barrierRotation);
+                barrierObj = Instantiate(barrier, barrierPosition, barrierRotation);
                 barrierObj.tag = "ENEMYBARRIER";
                 yield return new WaitForSeconds(0.2f);
             }
@@ -476,7 +475,7 @@ public class ItemEffect : MonoBehaviour {
             for (int i = 3; i > 0; i--) {
                 Vector3 barrierPosition = new Vector3(16 - i * 8, -25f, -2.2f);
                 Instantiate(barrierParticle, barrierPosition, Quaternion.identity);
-                barrierObj = (GameObject)Instantiate(barrier, barrierPosition, barrierRotation);
+                barrierObj = Instantiate(barrier, barrierPosition, barrierRotation);
                 barrierObj.tag = "PLAYERBARRIER";
                 yield return new WaitForSeconds(0.2f);
             }
@@ -510,7 +509,7 @@ public class ItemEffect : MonoBehaviour {
 
     public void ShotFakeBall(Vector2 fetchPosition, Vector2 velocity, int type) {
         GameObject newFakeBall = FetchFakeBall(fetchPosition);
-        BallFake newBallFake = SetFakeBallParameter(newFakeBall, type);
+        SetFakeBallParameter(newFakeBall, type);
         newFakeBall.SetActive(true);
         newFakeBall.GetComponent<Rigidbody2D>().velocity = velocity;
     }

@@ -29,11 +29,11 @@ public class PlayerCtrl : MonoBehaviour
             yield return new WaitForSeconds(tickTime);
 
             // 독 파티클 출력
-            GameObject poisnptcl = (GameObject)Instantiate(poisonParticle, tr.position, Quaternion.identity);
+            GameObject poisnptcl = Instantiate(poisonParticle, tr.position, Quaternion.identity);
             poisnptcl.transform.parent = tr;
 
             // 플레이어 HP 감소
-            playerCurrHp -= (float)dmg;
+            playerCurrHp -= dmg;
             tickNum--;
         }
         yield return null;
@@ -105,7 +105,7 @@ public class PlayerCtrl : MonoBehaviour
 
         playerLastHp = currHp;
 
-        float dispHp = (float)Mathf.Ceil(currHp);
+        float dispHp = Mathf.Ceil(currHp);
         txtPlayerHp.text = string.Format("{0:00}", dispHp);
 
         // 플레이어의 HP가 다 떨어졌을 때
