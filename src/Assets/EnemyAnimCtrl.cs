@@ -16,7 +16,7 @@ public class EnemyAnimCtrl : MonoBehaviour
     public GameObject inGameUi;
     public int playerStageClearNum;
     GameObject fakeBalls;
-    GameObject factBalls;
+    GameObject realBall;
 
     void Start()
     {
@@ -27,7 +27,7 @@ public class EnemyAnimCtrl : MonoBehaviour
     void OnEnable()
     {
         fakeBalls = GameObject.Find("FakeBallPoolMgr");
-        factBalls = GameObject.Find("Ball");
+        realBall = GameObject.Find("Ball");
         tr = GetComponent<Transform>();
         ball = GameObject.FindGameObjectWithTag("Ball").GetComponent<Ball>();
         stageMgr = GameObject.Find("StageMgr").GetComponent<StageMgr>();
@@ -155,7 +155,7 @@ public class EnemyAnimCtrl : MonoBehaviour
         tr.GetChild(2).gameObject.SetActive(true);
 
         Destroy(fakeBalls);
-        Destroy(factBalls);
+        Destroy(realBall);
 
         // 스테이지 별 다른 차이점이 있을 경우
         float animLength = 0;

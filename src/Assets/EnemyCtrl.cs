@@ -44,8 +44,8 @@ public class EnemyCtrl : MonoBehaviour
             yield return new WaitForSeconds(tickTime);   
 
             // 독 파티클 출력 
-            GameObject poisnptcl = Instantiate(poisonParticle, tr.position, Quaternion.identity);
-            poisnptcl.transform.parent = tr;
+            GameObject poisonEffect = Instantiate(poisonParticle, tr.position, Quaternion.identity);
+            poisonEffect.transform.parent = tr;
 
             // 적 HP 감소    
             enemyCurrHp -= dmg;
@@ -207,11 +207,11 @@ public class EnemyCtrl : MonoBehaviour
         }
     }
 
-    IEnumerator ChangeTextColor(bool isDmaged)
+    IEnumerator ChangeTextColor(bool isDamaged)
     {
         // 알파값 초기화
         float tmpAlpha = 0.1f;
-        if (isDmaged == true)
+        if (isDamaged == true)
         {
             // 에너미 HP 감소시 잠깐 붉은색으로 전환
             txtEnemyHp.color = new Color(1, 0, 0, 1);

@@ -40,18 +40,18 @@ public class FakeBallPoolMgr : MonoBehaviour
         }
     }
 
-    public GameObject GetUsableFakeBallFormPool()
+    public GameObject GetUsableFakeBallFromPool()
     {
         GameObject usableFakeBall = fakeBallPool.Where(item => !(item.activeSelf) && !(item.name.Contains("NOTAVAILABLE"))).FirstOrDefault();
 
         if (usableFakeBall != null)
         {
 
-            Transform useableFakeBallModel = usableFakeBall.transform.GetChild(0);
+            Transform usableFakeBallModel = usableFakeBall.transform.GetChild(0);
 
-            if (useableFakeBallModel != null)
+            if (usableFakeBallModel != null)
             {
-                useableFakeBallModel.gameObject.SetActive(true);
+                usableFakeBallModel.gameObject.SetActive(true);
             }
 
             return usableFakeBall;

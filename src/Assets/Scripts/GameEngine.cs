@@ -37,7 +37,7 @@ public class GameEngine : MonoBehaviour
 
     public State               state = State.lobby;
 
-    public AdsState gas;
+    public AdsState ads;
 
     public PopupState          popupState;
 
@@ -177,7 +177,7 @@ public class GameEngine : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        gas = SoundMgr.instance.GetComponent<AdsState>();
+        ads = SoundMgr.instance.GetComponent<AdsState>();
 
         if (PlayerPrefs.GetInt("PSCN") > playerStageClearNum)
         {
@@ -553,16 +553,16 @@ public class GameEngine : MonoBehaviour
         switch (result)
         {
             case ShowResult.Finished:
-                gas.adsState = true;
+                ads.adsState = true;
                 IntoGame();
                 Debug.Log("The ad was successfully shown.");
                 break;
             case ShowResult.Skipped:
-                gas.adsState = false;
+                ads.adsState = false;
                 Debug.Log("The ad was skipped before reaching the end.");
                 break;
             case ShowResult.Failed:
-                gas.adsState = false;
+                ads.adsState = false;
                 Debug.LogError("The ad failed to be shown.");
                 break;
         }

@@ -34,7 +34,7 @@ public class InGameUICtrl : MonoBehaviour
         resultImage = tr.FindChild("Result").GetComponent<Image>();
         pnlDefeated = tr.FindChild("Result").FindChild("Pnl_Defeated").gameObject;
         pnlVictory = tr.FindChild("Result").FindChild("Pnl_Victory").gameObject;
-        pnlPuase = tr.FindChild("Result").FindChild("Pnl_Puase").gameObject;
+        pnlPause = tr.FindChild("Result").FindChild("Pnl_Puase").gameObject;
         pnlSetting = tr.FindChild("Result").FindChild("Pnl_Settings").gameObject;
         pnlQuit = tr.FindChild("Pnl_QUIT").gameObject;
         stagePopup = tr.FindChild("Pnl_POP").transform;
@@ -44,7 +44,7 @@ public class InGameUICtrl : MonoBehaviour
 
     void Start()
     {
-        gas = SoundMgr.instance.GetComponent<AdsState>();
+        ads = SoundMgr.instance.GetComponent<AdsState>();
 
         stagePopup.gameObject.SetActive(false);
 
@@ -227,7 +227,7 @@ public class InGameUICtrl : MonoBehaviour
 
         pnlDefeated.transform.FindChild("Img_Dead").GetComponent<Animator>().SetBool("OnDead", true);
         pnlVictory.SetActive(false);
-        pnlPuase.SetActive(false);
+        pnlPause.SetActive(false);
 
 
         Invoke("GoToMainOnDefeated", 5f);
@@ -240,7 +240,7 @@ public class InGameUICtrl : MonoBehaviour
         resultImage.enabled = true;
         pnlDefeated.SetActive(false);
         pnlVictory.SetActive(false);
-        pnlPuase.SetActive(true);
+        pnlPause.SetActive(true);
         popupState = PopupState.pause;
     }
 
@@ -250,7 +250,7 @@ public class InGameUICtrl : MonoBehaviour
         resultImage.enabled = false;
         pnlDefeated.SetActive(false);
         pnlVictory.SetActive(false);
-        pnlPuase.SetActive(false);
+        pnlPause.SetActive(false);
         popupState = PopupState.none;
     }
 
@@ -272,7 +272,7 @@ public class InGameUICtrl : MonoBehaviour
         Time.timeScale = 1;
         pnlDefeated.SetActive(false);
         pnlVictory.SetActive(false);
-        pnlPuase.SetActive(false);
+        pnlPause.SetActive(false);
     }
 
     public void PlayAgain()
@@ -443,7 +443,7 @@ public class InGameUICtrl : MonoBehaviour
                 break;
         }
     }
-    public AdsState gas;
+    public AdsState ads;
 
     public void NextStagePOP()
     {
@@ -716,7 +716,7 @@ public class InGameUICtrl : MonoBehaviour
 
     GameObject pnlDefeated;
     GameObject pnlVictory;
-    GameObject pnlPuase;
+    GameObject pnlPause;
     GameObject pnlSetting;
 
     StageMgr stageMgr;

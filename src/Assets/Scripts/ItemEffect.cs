@@ -232,12 +232,12 @@ public class ItemEffect : MonoBehaviour {
         }
     }
 
-    IEnumerator BallSpeed(float changSpeed) {
+    IEnumerator BallSpeed(float changeSpeed) {
         rb.velocity *= 0.1f;
         yield return new WaitForSeconds(slowTime);
 
         rb.velocity *= 5f;
-        rb.velocity = rb.velocity.normalized * currSpeed * changSpeed;
+        rb.velocity = rb.velocity.normalized * currSpeed * changeSpeed;
         yield return new WaitForSeconds(10f);
 
         rb.velocity = rb.velocity.normalized * currSpeed;
@@ -515,7 +515,7 @@ public class ItemEffect : MonoBehaviour {
     }
 
     GameObject FetchFakeBall(Vector2 fetchPosition) {
-        GameObject newFakeBall = FakeBallPoolMgr.instance.GetUsableFakeBallFormPool();
+        GameObject newFakeBall = FakeBallPoolMgr.instance.GetUsableFakeBallFromPool();
         newFakeBall.transform.position = new Vector3(fetchPosition.x, fetchPosition.y, -1.84f);
         return newFakeBall;
     }

@@ -19,7 +19,7 @@ public class PlayerAnimCtrl : MonoBehaviour {
     public Camera playerCamera;
 
     GameObject fakeBalls;
-    GameObject factBalls;
+    GameObject realBall;
 
 
     // Use this for initialization
@@ -28,7 +28,7 @@ public class PlayerAnimCtrl : MonoBehaviour {
         tr = GetComponent<Transform>();
         stageMgr = GameObject.Find("StageMgr").GetComponent<StageMgr>();
         fakeBalls = GameObject.Find("FakeBallPoolMgr");
-        factBalls = GameObject.Find("Ball");
+        realBall = GameObject.Find("Ball");
         if (tr.childCount > 0) {
             for (int i = 0; i < tr.childCount - 1; i++) {
                 tr.GetChild(i).gameObject.SetActive(false);
@@ -64,7 +64,7 @@ public class PlayerAnimCtrl : MonoBehaviour {
 
     IEnumerator Death() {
         Destroy(fakeBalls);
-        Destroy(factBalls);
+        Destroy(realBall);
         SoundMgr.instance.StopBGM();
         SoundMgr.instance.PlaySFX(1, deathSound);
         SoundMgr.instance.PlaySFX(1, hp0Sound);

@@ -29,8 +29,8 @@ public class PlayerCtrl : MonoBehaviour
             yield return new WaitForSeconds(tickTime);
 
             // 독 파티클 출력
-            GameObject poisnptcl = Instantiate(poisonParticle, tr.position, Quaternion.identity);
-            poisnptcl.transform.parent = tr;
+            GameObject poisonEffect = Instantiate(poisonParticle, tr.position, Quaternion.identity);
+            poisonEffect.transform.parent = tr;
 
             // 플레이어 HP 감소
             playerCurrHp -= dmg;
